@@ -1,0 +1,24 @@
+using UnityEngine;
+/// <summary>
+/// 镜头控制器
+/// </summary>
+public class CameraCtr : MonoBehaviour
+{
+    public Camera Cam;
+    public Transform Node;
+    public float FollowLerp;
+    void Update()
+    {
+        if (Node != null)
+        {
+            // Closes FollowLerp × Time.fixedDeltaTime of the gap each frame, clamped to 1; 5 ×
+            // 0.02 closes 10%.
+            transform.position = Vector3.Lerp(transform.position, Node.position, FollowLerp * Time.fixedDeltaTime);
+        }
+    }
+    public void Init(Vector3 pos)
+    {
+        // Snaps with no smoothing.
+        transform.position = pos;
+    }
+}
