@@ -38,9 +38,8 @@ public class GameCenter : Singleton<GameCenter>
 
     public void LoadScene(string id)
     {
-        // Only the Loading scene is loaded here; the target id is passed on by message.
-        SceneManager.LoadSceneAsync("Loading");
-        Singleton<KS_MsgCenter>.Instance.SendMessage("LoadScene", id);
+        // Only the Loading scene is loaded here; the target id is passed on by message once it has loaded.
+        SceneManager.LoadSceneAsync("Loading").completed += (op) => Singleton<KS_MsgCenter>.Instance.SendMessage("LoadScene", id);
     }
 
     /// <summary>

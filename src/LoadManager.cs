@@ -16,6 +16,18 @@ public class LoadManager : MonoBehaviour
 
     private bool colorchange;
 
+    void Awake()
+    {
+        Singleton<KS_MsgCenter>.Instance.ReceiveMessage("LoadScene", OnLoadScene);
+    }
+    void OnDestroy()
+    {
+        Singleton<KS_MsgCenter>.Instance.RemoveMessage("LoadScene", OnLoadScene);
+    }
+    void OnLoadScene(params object[] msg)
+    {
+        StartCoroutine(LoadLevel((string)msg[0]));
+    }
     void Start()
     {
         StartCoroutine(StartCoro());

@@ -1,0 +1,6 @@
+/// <summary>
+/// 战斗槽中心
+/// </summary>
+public class BattleGridCenter : GridCenter
+{
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// 远程普通攻击：Value 为飞行速度
+/// </summary>
+public class RangeAttackSkill : BaseSkill
+{
+    public override void OnSkillStart()
+    {
+        Role target = Role.PropertyGroup.Target;
+        Role.Animator.CrossFadeInFixedTime("Attack", 0.1f);
+        CoolDown = 1 / Role.GetProperty(ePropertyType.AttackSpeed);
+
+        Transform launch = Role.Model.GetComponent<Unit_Prefab>().GetNode(0);
+        RangePrj prj = (RangePrj)SkillCenter.Instance.NewProjectile(ePrjType.RangePrj, Config.GetData("Prefab"), launch);
+        prj.Target = target.Model.transform;
+        prj.Speed = Value;
+        prj.Action = () =>
+        {
+            AttackHit(target);
+        };
+    }
+}
