@@ -60,12 +60,13 @@ public abstract class BaseSkill
     }
 
     /// <summary>
-    /// Attack x 100 / (100 + Armor), doubled when a roll under Critical comes up.
+    /// Attack x 100 / (100 + Armor), doubled when a roll under Critical comes up. Damage reads the
+    /// base values (Propertys), which the wave scaling and the fates raise.
     /// </summary>
     protected float PhysicalDamage(Role target)
     {
-        float damage = Role.GetProperty(ePropertyType.Attack) * 100 / (100 + target.GetProperty(ePropertyType.Armor));
-        if (Random.Range(0, 100) < Role.GetProperty(ePropertyType.Critical))
+        float damage = Role.PropertyGroup.Propertys[ePropertyType.Attack] * 100 / (100 + target.PropertyGroup.Propertys[ePropertyType.Armor]);
+        if (Random.Range(0, 100) < Role.PropertyGroup.Propertys[ePropertyType.Critical])
         {
             damage *= 2;
         }
@@ -77,7 +78,7 @@ public abstract class BaseSkill
     /// </summary>
     protected float MagicDamage(Role target)
     {
-        return Role.GetProperty(ePropertyType.mAttack) * Value * 100 / (100 + target.GetProperty(ePropertyType.mArmor));
+        return Role.PropertyGroup.Propertys[ePropertyType.mAttack] * Value * 100 / (100 + target.PropertyGroup.Propertys[ePropertyType.mArmor]);
     }
 
     /// <summary>

@@ -131,7 +131,8 @@ public class BattleGrid : BaseGrid
 
         //初始化角色属性
         r.Camp = eCamp.Player;
-        // A role placed again is not listed twice.
+        // A role placed again is not listed twice, nor left among the dying.
+        Singleton<BattleCenter>.Instance.ClearRole(r);
         if (!Singleton<BattleCenter>.Instance.PlayerRoles.Contains(r))
         {
             Singleton<BattleCenter>.Instance.PlayerRoles.Add(r);

@@ -34,14 +34,36 @@ public sealed class GameRun : IDisposable
         return output.Result;
     }
 
-    /// <summary>Writes a saved run that the next start continues.</summary>
-    public void Save(string battleData)
+    /// <summary>
+    /// Writes a saved run that the next start continues: board and bench as "index:roleId,...", the shop as five
+    /// ids separated by commas (kept by the lock).
+    /// </summary>
+    public void Save(string board = "", string bench = "", string shops = "101,101,101,101,101", int gold = 2,
+        int hp = 40, int level = 1, int wave = 1, bool locked = true, int seed = 0)
     {
         Directory.CreateDirectory(SaveFolder);
-        File.WriteAllText(Path.Combine(SaveFolder, "GameData.xml"),
-            "<?xml version=\"1.0\"?><GameData><playerdata><id>0</id><name>t</name><LevelId>0</LevelId><BattleData>"
-            + battleData + "</BattleData></playerdata></GameData>");
+        File.WriteAllText(Path.Combine(SaveFolder, "GameData.xml"), string.Format(
+            "<GameData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><playerdata><BattleData><GoldRate>0.1</GoldRate>" +
+            "<ChapterId>1</ChapterId><Hp>{0}</Hp><Gold>{1}</Gold><Exp>0</Exp><Level>{2}</Level><Wave>{3}</Wave>" +
+            "<WinCount>0</WinCount><LoseCount>0</LoseCount><Shops>{4}</Shops><PlayerRoles>{5}</PlayerRoles>" +
+            "<KeepRoles>{6}</KeepRoles><Waves>{7}</Waves><Locked>{8}</Locked><ShopRandomSeed>{9}</ShopRandomSeed>" +
+            "</BattleData></playerdata></GameData>", hp, gold, level, wave, Strings(shops.Split(',')),
+            Strings(Slots(board, 30)), Strings(Slots(bench, 8)), Strings("1,2,3,4,5,6,7,8,9,10,11,12,13,14,15".Split(',')),
+            locked ? "true" : "false", seed));
     }
+
+    static string[] Slots(string list, int count)
+    {
+        var slots = new string[count];
+        foreach (var pair in list.Split(',', StringSplitOptions.RemoveEmptyEntries))
+        {
+            slots[int.Parse(pair.Split(':')[0])] = pair.Split(':')[1];
+        }
+        return slots;
+    }
+
+    static string Strings(string[] values) =>
+        string.Concat(Array.ConvertAll(values, v => v == null ? "<string xsi:nil=\"true\" />" : "<string>" + v + "</string>"));
 
     public void Dispose()
     {

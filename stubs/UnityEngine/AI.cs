@@ -1,8 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.AI): NavMeshAgent, a component that only carries its enabled
-// state. Not the real engine.
-namespace UnityEngine.AI
-{
-    public class NavMeshAgent : Behaviour
-    {
-    }
-}
+// Stand-in for the Unity engine (UnityEngine.AI): NavMeshAgent, a component with only its enabled state. Not the real engine.
+namespace UnityEngine.AI;
+
+public class NavMeshAgent : Behaviour { }

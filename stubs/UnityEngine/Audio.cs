@@ -1,36 +1,32 @@
-// Stand-in for the Unity engine (UnityEngine): AudioSource, whose speakers are standard output: playing writes
-// "[audio] <clip name>". Not the real engine.
+// Stand-in for the Unity engine (UnityEngine): AudioSource, whose speakers are standard output ("[audio] <clip name>"). Not the real engine.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class AudioSource : Behaviour
 {
-    public class AudioSource : Behaviour
+    public AudioClip clip { get; set; }
+
+    public void Play()
     {
-        [SerializeField] AudioClip m_Clip;
+        if (!Playable()) return;
+        if (clip != null) Console.WriteLine("[audio] " + clip.name);
+    }
 
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-
-        public void Play()
+    public void PlayOneShot(AudioClip clip)
+    {
+        if (clip == null)
         {
-            if (!Playable()) return;
-            if (m_Clip != null) Console.WriteLine("[audio] " + m_Clip.name);
+            Debug.LogError("PlayOneShot was called with a null AudioClip.");
+            return;
         }
+        if (Playable()) Console.WriteLine("[audio] " + clip.name);
+    }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            if (clip == null)
-            {
-                Debug.LogError("PlayOneShot was called with a null AudioClip.");
-                return;
-            }
-            if (Playable()) Console.WriteLine("[audio] " + clip.name);
-        }
-
-        bool Playable()
-        {
-            if (ActiveAndEnabled) return true;
-            Debug.LogWarning("Can not play a disabled audio source");
-            return false;
-        }
+    bool Playable()
+    {
+        if (ActiveAndEnabled) return true;
+        Debug.LogWarning("Can not play a disabled audio source");
+        return false;
     }
 }
