@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Host, the host-only entry points (not Unity API) for scenes, frame steps and input. Not the real engine.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
@@ -22,7 +21,7 @@ public static class Host
     public static bool QuitRequested { get; set; }
 
     // host-only: the live GameObjects of the scene (active or not), in creation order.
-    public static ReadOnlyCollection<GameObject> AllObjects => Lifecycle.objects.AsReadOnly();
+    public static IReadOnlyList<GameObject> AllObjects => Lifecycle.objects.AsReadOnly();
 
     // host-only: build index = order of registration.
     public static void RegisterScene(string name, Action build) => scenes.Add(new KeyValuePair<string, Action>(name, build));

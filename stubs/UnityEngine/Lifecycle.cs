@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the scene's objects, component life cycle (Awake, OnEnable, OnDisable, OnDestroy), SendMessage, deferred Destroy. Not the real engine.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
@@ -15,7 +16,9 @@ internal static class Lifecycle
     internal static readonly List<KeyValuePair<Object, float>> pendingDestroy = new();
     static readonly Dictionary<(Type, string), MethodInfo> messages = new();
 
-    internal static void LogException(Exception e) => Debug.LogError(e);
+    // As Unity's console: the exception with the script frames of its stack.
+    internal static void LogException(Exception e) => Debug.LogError(e.GetType().Name + ": " + e.Message + string.Concat(
+        (e.StackTrace ?? "").Split('\n').TakeWhile(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_") && !l.Contains("UnityEngine.Coroutine.")).Select(l => "\n" + l.TrimEnd())));
 
     // Follows an activation change (SetActive, SetParent, creation) through the subtree.
     internal static void Refresh(GameObject go)
@@ -150,7 +153,7 @@ internal static class Lifecycle
             go.transform.m_Parent = null;
             Kill(go, true);
         }
-        else if (obj is Transform) Debug.LogError("Can't destroy Transform component. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
+        else if (obj is Transform) Debug.LogError("Can't destroy Transform component.");
         else if (obj is Component c)
         {
             Disable(c);

@@ -10,10 +10,10 @@ using System.Text.Json;
 
 namespace UnityEngine;
 
-/// <summary>An object: name, active, tag, layer, position (local), components (type name -> field or settable
-/// property values), children. Values: numbers, strings, bools, enum names, [x,y(,z)] vectors, [x,y,z] Euler
-/// angles, [r,g,b(,a)] colors, an int mask, lists, objects for [Serializable] values; for a scene object a path
-/// from the root ("" the root, ":Type" for a component), "res:PATH" for an asset, for other assets a name.</summary>
+// One JSON object per GameObject: name, active, tag, layer, position (local), components (type name -> field or
+// property values), children. Values: numbers, strings, bools, enum names, [x,y(,z)], Euler [x,y,z], [r,g,b(,a)], lists,
+// objects for [Serializable] values; a scene object by path from the root ("" the root, ":Type" a component),
+// "res:PATH" an asset by path, any other asset by name (a blank placeholder).
 internal static class PrefabLoader
 {
     const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -91,21 +91,14 @@ internal static class PrefabLoader
     static Type ResolveType(string name)
     {
         if (types.TryGetValue(name, out Type found)) return found;
-        for (int attempt = 0; attempt < 2 && found == null; attempt++)
-        {
-            if (attempt == 1)
-            {
-                try { System.Reflection.Assembly.Load("Game"); } catch (IOException) { }
-            }
-            var matches = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
-                .SelectMany(a => a.GetTypes())
-                .Where(t => typeof(Component).IsAssignableFrom(t) && (t.FullName == name || t.Name == name))
-                .ToList();
-            if (matches.Count > 1) throw new FormatException("component type '" + name + "' is ambiguous");
-            found = matches.FirstOrDefault();
-        }
-        return types[name] = found ?? throw new FormatException("no component type '" + name + "'");
+        try { System.Reflection.Assembly.Load("Game"); } catch (IOException) { }
+        var matches = AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
+            .SelectMany(a => a.GetTypes())
+            .Where(t => typeof(Component).IsAssignableFrom(t) && (t.FullName == name || t.Name == name))
+            .ToList();
+        if (matches.Count != 1) throw new FormatException((matches.Count == 0 ? "no" : "ambiguous") + " component type '" + name + "'");
+        return types[name] = matches[0];
     }
 
     static void SetMember(object target, string name, JsonElement value)

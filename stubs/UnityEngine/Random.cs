@@ -13,27 +13,14 @@ public static class Random
         public override bool Equals(object obj) => obj is State o && o.s0 == s0 && o.s1 == s1 && o.s2 == s2 && o.s3 == s3;
 
         // The same in every run.
-        public override int GetHashCode()
-        {
-            unchecked
-            {
-                int h = 17;
-                h = h * 31 + (int)s0;
-                h = h * 31 + (int)s1;
-                h = h * 31 + (int)s2;
-                return h * 31 + (int)s3;
-            }
-        }
+        public override int GetHashCode() => unchecked((int)(((s0 * 31 + s1) * 31 + s2) * 31 + s3));
     }
 
     static State s;
 
-    static Random()
-    {
-        InitState(Environment.TickCount);
-    }
+    static Random() => InitState(Environment.TickCount);
 
-    public static State state { get { return s; } set { s = value; } }
+    public static State state { get => s; set => s = value; }
 
     public static void InitState(int seed)
     {
