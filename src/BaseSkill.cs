@@ -60,6 +60,16 @@ public abstract class BaseSkill
     }
 
     /// <summary>
+    /// A basic attack begins: its animation plays, the cooldown is 1 / AttackSpeed; gives the target.
+    /// </summary>
+    protected Role StartAttack()
+    {
+        Role.Animator.CrossFadeInFixedTime("Attack", 0.1f);
+        CoolDown = 1 / Role.GetProperty(ePropertyType.AttackSpeed);
+        return Role.PropertyGroup.Target;
+    }
+
+    /// <summary>
     /// Attack x 100 / (100 + Armor), doubled when a roll under Critical comes up. Damage reads the
     /// base values (Propertys), which the wave scaling and the fates raise.
     /// </summary>

@@ -7,9 +7,7 @@ public class MeleeAttackSkill : BaseSkill
 {
     public override void OnSkillStart()
     {
-        Role target = Role.PropertyGroup.Target;
-        Role.Animator.CrossFadeInFixedTime("Attack", 0.1f);
-        CoolDown = 1 / Role.GetProperty(ePropertyType.AttackSpeed);
+        Role target = StartAttack();
 
         DelayPrj prj = (DelayPrj)SkillCenter.Instance.NewProjectile(ePrjType.DelayPrj, Config.GetData("Prefab"), target.Model.transform);
         prj.Delay = Value;

@@ -7,9 +7,7 @@ public class RangeAttackSkill : BaseSkill
 {
     public override void OnSkillStart()
     {
-        Role target = Role.PropertyGroup.Target;
-        Role.Animator.CrossFadeInFixedTime("Attack", 0.1f);
-        CoolDown = 1 / Role.GetProperty(ePropertyType.AttackSpeed);
+        Role target = StartAttack();
 
         Transform launch = Role.Model.GetComponent<Unit_Prefab>().GetNode(0);
         RangePrj prj = (RangePrj)SkillCenter.Instance.NewProjectile(ePrjType.RangePrj, Config.GetData("Prefab"), launch);
