@@ -150,19 +150,23 @@ public class BattleSceneTests
     }
 
     [Fact]
-    public void TheLastEnemyDyingEndsTheFightAndTheNextWaveFollows()
+    public void ADeathThatEmptiesASideEndsTheFightAndTheDeadComeBackNextWave()
     {
         var center = BattleCenter.Instance;
+        var role = new Role();
+        role.OnInit(GameCenter.Instance.GetConfig("role", "101"));
+        center.GridCenter.PlayerGrids[4].OnItemInit(role);
         center.ChangeBattleStage(eBattleStage.Attack);
-        var enemy = center.EnemyRoles.Single();
-        enemy.PropertyGroup.SetProperty(ePropertyType.Health, 0);
+        role.PropertyGroup.SetProperty(ePropertyType.Health, 0);
         Assert.Equal(eBattleStage.Result, center.CurrentStage);
-        Assert.Contains(enemy, center.DyingRoles);
-        Assert.False(enemy.Model.GetComponent<CapsuleCollider>().enabled);
+        Assert.Contains(role, center.DyingRoles);
+        Assert.False(role.Model.GetComponent<CapsuleCollider>().enabled);
         BattleScene.Wait(3);
         Assert.Equal(eBattleStage.Wait, center.CurrentStage);
         Assert.Equal(2, center.BattleData.Wave);
-        Assert.Equal(2, center.EnemyRoles.Count);
+        Assert.Equal(600, role.PropertyGroup.DynamicPropertys[ePropertyType.Health]);
+        Assert.Equal(new[] { role }, center.PlayerRoles);
+        Assert.Empty(center.DyingRoles);
     }
 
     [Fact]
