@@ -117,10 +117,10 @@ public class Role : Unit
     }
 
     /// <summary>
-    /// 当前属性值
+    /// 基础属性值（伤害计算所读的值）
     /// </summary>
     public float GetProperty(ePropertyType type)
     {
-        return PropertyGroup.DynamicPropertys[type];
+        return PropertyGroup.Propertys[type];
     }
 }

@@ -86,6 +86,7 @@ public class GameTests : IDisposable
         Assert.Equal("[Icon_Archer]", Values(output, Bench + "Keep1/RoleCard(Clone)/Icon").Single());
         Assert.Contains("Not enough gold", output);
         Assert.Equal("Knight", Values(output, Shop + "Slot3/Name").Single());
+        Assert.DoesNotContain(output.Split('\n'), l => l.Contains(Shop + "Slot1/") && l.Contains("UI_FateSkillName"));
 
         run.Save(bench: "0:101,1:101,2:101,3:101,4:101,5:101,6:101,7:101", gold: 10);
         output = run.Play(Start + "click " + Shop + "Slot0/Buy\nshow");
@@ -194,13 +195,16 @@ public class GameTests : IDisposable
     {
         run.Save(board: "4:401", shops: "201,201,201,201,201");
         string output = run.Play(Start + "click " + Shop + "Slot0/Detail\nshow\nclick UI_RoleDetail(Clone)/Skill1\nshow\n" +
-            "click UI_RoleDetail(Clone)/Close\nclick " + Shop + "Close\nclick Board/Player/4\nshow");
+            "click UI_RoleDetail(Clone)/Close\nclick " + Shop + "Close\nclick Board/Player/4\nshow\n" +
+            "click UI_RoleDetail(Clone)/Close\nclick Board/Enemy/4\nwait 0.1\nshow");
         var screens = Screens(output);
         Assert.Equal("450", Values(screens[0], "UI_RoleDetail(Clone)/Attrs/Health/value").Single());
         Assert.Contains("[Icon_Archer]", screens[0]);
         Assert.NotEqual(Values(screens[0], "UI_RoleDetail(Clone)/SkillName").Single(), Values(screens[1], "UI_RoleDetail(Clone)/SkillName").Single());
         Assert.Equal("900", Values(screens[2], "UI_RoleDetail(Clone)/Attrs/Health/value").Single());
         Assert.Equal("Knight", Values(screens[2], "UI_RoleDetail(Clone)/Name").Single());
+        // The wave-1 enemy Warrior hits with its scaled Attack, 50 x 0.86.
+        Assert.Equal("43", Values(screens[3], "UI_RoleDetail(Clone)/Attrs/Attack/value").Single());
     }
 
     [Fact]
