@@ -42,6 +42,7 @@ public abstract class ActionState
             if (role.PropertyGroup.Target.PropertyGroup.IsDead)
             {
                 role.PropertyGroup.Target = null;
+                role.PropertyGroup.TargetRange = role.GetProperty(ePropertyType.WarnRange);
             }
             else
             {

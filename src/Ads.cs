@@ -92,6 +92,7 @@ public class Ads
                     if (Instance.bannerView != null)
                     {
                         Instance.bannerView.Destroy();
+                        Instance.bannerView = null;
                     }
                     break;
                 }
@@ -100,6 +101,7 @@ public class Ads
                     if (Instance.interstitial != null)
                     {
                         Instance.interstitial.Destroy();
+                        Instance.interstitial = null;
                     }
                     break;
                 }

@@ -73,7 +73,11 @@ public class AudioManager : MonoBehaviour
 
     public void StopAudioSingle(string id)
     {
-        StopCoroutine(AudioCoros[id]);
+        if (AudioCoros.ContainsKey(id))
+        {
+            StopCoroutine(AudioCoros[id]);
+            AudioCoros.Remove(id);
+        }
     }
 
     IEnumerator AudioDelayCoro(string id,float delay)

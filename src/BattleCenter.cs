@@ -320,7 +320,7 @@ public class BattleCenter : Singleton<BattleCenter>
     /// </summary>
     public void Btn_AddExp()
     {
-        if (RemoveCoin(5)) AddExp(5);
+        if (BattleData.Level < 10 && RemoveCoin(5)) AddExp(5);
     }
     /// <summary>
     /// 按钮：刷新商店

@@ -11,9 +11,9 @@ public class CameraCtr : MonoBehaviour
     {
         if (Node != null)
         {
-            // Closes FollowLerp × Time.fixedDeltaTime of the gap each frame, clamped to 1; 5 ×
-            // 0.02 closes 10%.
-            transform.position = Vector3.Lerp(transform.position, Node.position, FollowLerp * Time.fixedDeltaTime);
+            // Closes FollowLerp × Time.deltaTime of the gap each frame, clamped to 1; 5 at 30
+            // frames a second closes a sixth.
+            transform.position = Vector3.Lerp(transform.position, Node.position, FollowLerp * Time.deltaTime);
         }
     }
     public void Init(Vector3 pos)

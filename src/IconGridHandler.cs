@@ -25,13 +25,13 @@ public class IconGridHandler : GridHandler, IBeginDragHandler, IPointerClickHand
     }
 
     /// <summary>
-    /// Entering is driven by trigger enter, and leaving by collision exit.
+    /// Entering is driven by trigger enter, and leaving by trigger exit.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision) {
         Pointer.Instance.EnterGrid(Grid);
     }
 
-    private void OnCollisionExit2D(Collision2D collision) {
+    private void OnTriggerExit2D(Collider2D collision) {
         Pointer.Instance.ExitGrid(Grid);
     }
 }

@@ -164,6 +164,7 @@ public class Pointer : MonoBehaviour
         if (DragCoro != null)
         {
             StopCoroutine(DragCoro);
+            State = ePointerState.None;
             Grid = null;
             nextGrid = null;
             DragCoro = null;
@@ -241,7 +242,7 @@ public class Pointer : MonoBehaviour
         while (moveDelay > 0);
 
         // Covers the timeout case, where the loop ended with the state still Check.
-        if (moveDelay <= 0) State = ePointerState.Drag;
+        if (State == ePointerState.Check) State = ePointerState.Drag;
 
         if (State == ePointerState.Drag) StartDrag(); else ClickGrid();
     }

@@ -38,8 +38,10 @@ public class SerializableDictionary<TKey, TValue>: Dictionary<TKey, TValue>, IXm
 
     public void ReadXml(XmlReader reader)
     {
-        // Steps past the enclosing start element to the first pair.
+        // Steps past the enclosing start element to the first pair; an empty element holds none.
+        bool isEmpty = reader.IsEmptyElement;
         reader.Read();
+        if (isEmpty) return;
         XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
         XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
         while (reader.NodeType != XmlNodeType.EndElement)

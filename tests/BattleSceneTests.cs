@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -179,5 +180,43 @@ public class BattleSceneTests
             foreach (var id in ids) AudioManager.Instance.PlayOnce(id);
         });
         Assert.Equal(ids.Select(id => "[audio] " + id), output.Trim().Split('\n').Select(l => l.Trim()));
+
+        // A stopped single-play frees its id; an unlisted id is nothing to stop.
+        AudioManager.Instance.PlayOnceSingle("UI_GetCoin", 0.2f);
+        AudioManager.Instance.StopAudioSingle("UI_GetCoin");
+        AudioManager.Instance.StopAudioSingle("Unlisted");
+        Assert.False(AudioManager.Instance.CheckAudioSingle("UI_GetCoin"));
+    }
+
+    [Fact]
+    public void ADragDropsOnlyOnASlotStillUnderItAndAStageChangeCancelsIt()
+    {
+        var keeps = BattleCenter.Instance.GridCenter.KeepGrids;
+        var role = new Role();
+        role.OnInit(GameCenter.Instance.GetConfig("role", "101"));
+        role.CreatCard(keeps[6].Grid.transform.position);
+        keeps[6].OnItemInit(role);
+        var arrow = new GameObject("Arrow").AddComponent<BoxCollider2D>();
+        var drag = keeps[6].Grid.GetComponent<IconGridHandler>();
+        // Off the board, so the pointer's ray finds no square.
+        Host.SetMousePosition(new Vector3(-1000, -1000, 0));
+        drag.OnBeginDrag(new PointerEventData(null));
+        BattleScene.Step();
+        keeps[7].Grid.SendMessage("OnTriggerEnter2D", arrow);
+        keeps[7].Grid.SendMessage("OnTriggerExit2D", arrow);
+        Host.ReleaseMouse();
+        BattleScene.Wait(0.5f);
+        Assert.Same(role, keeps[6].Item);
+        Assert.Null(keeps[7].Item);
+
+        // With the shop closed, as when the countdown runs out during a drag.
+        UI_Center.Instance.Close("UI_Shop");
+        drag.OnBeginDrag(new PointerEventData(null));
+        BattleScene.Step();
+        BattleCenter.Instance.ChangeBattleStage(eBattleStage.Wait);
+        Assert.Equal(ePointerState.None, Pointer.Instance.State);
+        keeps[6].OnItemExit();
+        GameObject.Destroy(role.Card);
+        GameObject.Destroy(arrow.gameObject);
     }
 }

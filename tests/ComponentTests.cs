@@ -41,7 +41,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void CameraCtrClosesFollowLerpTimesFixedDeltaTimeOfTheGapEachFrame()
+    public void CameraCtrClosesFollowLerpTimesDeltaTimeOfTheGapEachFrame()
     {
         Host.Reset();
         var cam = new GameObject("Main Camera").AddComponent<CameraCtr>();
@@ -51,10 +51,10 @@ public class ComponentTests
         cam.FollowLerp = 5;
         cam.Init(Vector3.zero);
         Frames(1);
-        // 5 x 0.02 closes 10% of the gap.
-        Near(new Vector3(1, 0, -2), cam.transform.position);
+        // 5 x 1/30 closes a sixth of the gap.
+        Near(new Vector3(10 / 6f, 0, -20 / 6f), cam.transform.position);
         Frames(1);
-        Near(new Vector3(1.9f, 0, -3.8f), cam.transform.position);
+        Near(new Vector3(10 * 11 / 36f, 0, -20 * 11 / 36f), cam.transform.position);
     }
 
     [Fact]
@@ -373,6 +373,13 @@ public class ComponentTests
             text.ToString().Replace("\n", "").Replace("\r", "").Replace(" ", ""));
         var back = (SaveBag)serializer.Deserialize(new StringReader(text.ToString()));
         Assert.Equal(bag.Items, back.Items);
+        Assert.Equal("end", back.After);
+
+        // No pairs: the empty element is written self-closing.
+        text = new StringWriter();
+        serializer.Serialize(text, new SaveBag { After = "end" });
+        back = (SaveBag)serializer.Deserialize(new StringReader(text.ToString()));
+        Assert.Empty(back.Items);
         Assert.Equal("end", back.After);
     }
 

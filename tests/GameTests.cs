@@ -139,6 +139,11 @@ public class GameTests : IDisposable
         Assert.Equal(new[] { "2", "2" }, Values(output, Status + "GoldValue"));
         Assert.Equal("0/4", Values(output, Status + "Count").First());
         Assert.Contains("Not enough gold", output);
+
+        // At the level cap nothing is sold.
+        run.Save(gold: 7, level: 10);
+        output = run.Play(Start + "click " + Bench + "Exp\nshow");
+        Assert.Equal("7", Values(output, Status + "GoldValue").Single());
     }
 
     [Fact]

@@ -31,6 +31,15 @@ public class ServiceTests
     }
 
     [Fact]
+    public void ADestroyedBannerIsNoLongerLoadedAndIsNotDestroyedAgain()
+    {
+        Ads.ShowAds(Ads.AdsType.banner);
+        Ads.DestoryAds(Ads.AdsType.banner);
+        Assert.False(Ads.IsLoad(Ads.AdsType.banner));
+        Assert.DoesNotContain("destroyed", BattleScene.Capture(() => Ads.ShowAds(Ads.AdsType.banner)));
+    }
+
+    [Fact]
     public void TheAnalyticsDemoEnablesCollectionAndLogsItsButtonsEvents()
     {
         string output = BattleScene.Capture(() =>

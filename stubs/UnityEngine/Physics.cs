@@ -20,8 +20,6 @@ public class Collider2D : Behaviour { }
 
 public class BoxCollider2D : Collider2D { }
 
-public class Collision2D { }
-
 public struct Ray
 {
     public Ray(Vector3 origin, Vector3 direction)
