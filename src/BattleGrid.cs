@@ -188,7 +188,7 @@ public class BattleGrid : BaseGrid
                 EffectCenter.Instance.NewEffect("VFX_LevelUp",build.Model);
                 if (AudioManager.Instance.CheckAudioSingle("Battle_Miss"))
                 {
-                    AudioManager.Instance.StopCoroutine("Battle_Miss");
+                    AudioManager.Instance.StopAudioSingle("Battle_Miss");
                 }
                 AudioManager.Instance.PlayOnceSingle("Battle_LevelUp",0.2f);
             }

@@ -115,6 +115,8 @@ public class GameTests : IDisposable
         run.Save(board: "4:101,5:101", bench: "0:101", level: 3);
         string output = run.Play(Start + "drag " + Bench + "Keep0 Board/Player/6\nwait 1\nshow");
         Assert.Contains("合成高级卡片", output);
+        Assert.Contains("[audio] Battle_LevelUp", output);
+        Assert.DoesNotContain("[audio] Battle_Miss", output);
         var screen = Screens(output).Last();
         Assert.Single(screen.Split('\n'), l => l.StartsWith("model Warrior") && l.Contains(", 0.5, 4.0)"));
         Assert.Equal(2, Values(screen, "PlayerRoleBar(Clone)/Star1").Length + Values(screen, "PlayerRoleBar(Clone)/Star0").Length);
