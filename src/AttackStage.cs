@@ -20,12 +20,12 @@ public class AttackStage : BattleStage
         {
             // Moves the first occupied board grid into the first empty keep grid; when every keep
             // grid is full, that fighter is sold instead.
-            BaseGrid anchor = null, grid = null;
+            BaseGrid boardGrid = null, keepGrid = null;
             foreach (var item in Singleton<BattleCenter>.Instance.GridCenter.PlayerGrids)
             {
                 if (item.Item != null)
                 {
-                    anchor = item;
+                    boardGrid = item;
                     break;
                 }
             }
@@ -33,18 +33,18 @@ public class AttackStage : BattleStage
             {
                 if (item.Item == null)
                 {
-                    grid = item;
+                    keepGrid = item;
                     break;
                 }
             }
-            if (grid != null)
+            if (keepGrid != null)
             {
-                grid.OnGridEnter(anchor);
+                keepGrid.OnGridEnter(boardGrid);
             }
             else
             {
-                Role role = (Role)anchor.Item;
-                anchor.OnItemExit();
+                Role role = (Role)boardGrid.Item;
+                boardGrid.OnItemExit();
                 Singleton<BattleCenter>.Instance.SellGrid(role);
             }
         }

@@ -274,26 +274,26 @@ public class BattleCenter : Singleton<BattleCenter>
             // the roll fits; at level 3 with odds 60,35,5 a roll of 70 skips band 1 (70-60=10) and
             // lands in level 2. Odds in each list add up to 100, so the loop always ends inside
             // the list.
-            int num = Random.Range(0, 100);
+            int roll = Random.Range(0, 100);
             for (int j = 0; j < BattleData.Prioritys[BattleData.Level].Count; j++)
             {
-                if (num < BattleData.Prioritys[BattleData.Level][j]) break;
-                num -= (int)BattleData.Prioritys[BattleData.Level][j];
+                if (roll < BattleData.Prioritys[BattleData.Level][j]) break;
+                roll -= (int)BattleData.Prioritys[BattleData.Level][j];
                 level += 1;
             }
             // Each card id is added once per copy count in the pool, so ids with more copies are
             // drawn more often; an empty pool for the chosen level leaves the list empty and
             // Random.Range(0,0) then gives index 0 on an empty list.
-            List<string> indexs = new List<string>();
+            List<string> ids = new List<string>();
             foreach (var item in BattleData.CardPool[level].Keys)
             {
                 for (int j = 0; j < BattleData.CardPool[level][item]; j++)
                 {
-                    indexs.Add(item);
+                    ids.Add(item);
                 }
             }
-            string index = indexs[Random.Range(0, indexs.Count)];
-            BattleData.Shops[i] = index;
+            string id = ids[Random.Range(0, ids.Count)];
+            BattleData.Shops[i] = id;
             Singleton<KS_MsgCenter>.Instance.SendMessage("刷新商店栏位", i);
         }
         // Stores a new seed taken from the advanced state, so the next refresh draws a different
@@ -337,13 +337,13 @@ public class BattleCenter : Singleton<BattleCenter>
     /// <summary>
     /// 购买角色
     /// </summary>
-    /// <param name="count">栏位索引</param>
-    public void BuyGrid(int count, Vector3 pos)
+    /// <param name="index">栏位索引</param>
+    public void BuyGrid(int index, Vector3 pos)
     {
         Role role = new Role();
-        role.OnInit(GameCenter.Instance.GetConfig("role", BattleData.Shops[count]));
+        role.OnInit(GameCenter.Instance.GetConfig("role", BattleData.Shops[index]));
         var rare = int.Parse(role.Config.GetData("Rare"));
-        bool flag = false;
+        bool bought = false;
         foreach (var item in GridCenter.KeepGrids)
         {
             if (item.Item == null)
@@ -353,13 +353,13 @@ public class BattleCenter : Singleton<BattleCenter>
                 if (!RemoveCoin(rare)) return;
                 role.CreatCard(pos);
                 item.OnItemInit(role);
-                BattleData.Shops[count] = null;
-                Singleton<KS_MsgCenter>.Instance.SendMessage("刷新商店栏位", count);
-                flag = true;
+                BattleData.Shops[index] = null;
+                Singleton<KS_MsgCenter>.Instance.SendMessage("刷新商店栏位", index);
+                bought = true;
                 break;
             }
         }
-        if (!flag)
+        if (!bought)
         {
             Singleton<KS_MsgCenter>.Instance.SendMessage("行为阻挡");
             BattleInfoCenter.Instance.PopInfo("Info_WarnMessage", TextManager.GetText("UI_FullGrids"));

@@ -10,25 +10,25 @@ using Beacon.Logic;
 /// </summary>
 public class BattleGrid : BaseGrid
 {
-    public BattleGrid(GridHandler g, string k) : base(g, k) {
+    public BattleGrid(GridHandler grid, string key) : base(grid, key) {
         FixedPos = new Vector3(0,0.5f,0);
 
         // Node 0 responds to broadcast messages, so every battle square is shown or hidden at
         // once.
         Singleton<KS_MsgCenter>.Instance.ReceiveMessage("显示战场格子",(msg)=>
         {
-            g.GetNode(0).gameObject.SetActive(true);
+            grid.GetNode(0).gameObject.SetActive(true);
         });
 
         Singleton<KS_MsgCenter>.Instance.ReceiveMessage("隐藏战场格子",(msg)=>
         {
-            g.GetNode(0).gameObject.SetActive(false);
+            grid.GetNode(0).gameObject.SetActive(false);
         });
 
         // Node 1 is the check highlight. The shared clear message lets only the square checked
         // last keep it.
         Singleton<KS_MsgCenter>.Instance.ReceiveMessage("清空检查格子",(msg) => {
-            g.GetNode(1).gameObject.SetActive(false);
+            grid.GetNode(1).gameObject.SetActive(false);
         });
 
     }
@@ -69,31 +69,29 @@ public class BattleGrid : BaseGrid
     public override void OnGridEnter(BaseGrid grid) {
         // grid is the square the role is dragged from. This square takes grid's role, and grid
         // takes this square's previous role if there was one.
-        BaseGrid srcGrid = this;
-        BaseGrid targetGrid = grid;
         // Captured before any exit, because OnItemExit clears Item.
-        object a = grid.Item;
+        object dragged = grid.Item;
         if (Item != null) {
-            object b = Item;
+            object own = Item;
             //1.角色出列
-            srcGrid.OnItemExit();
+            OnItemExit();
 
             //2.区分格子类型,桌面角色表面生成卡牌
-            if (targetGrid is KeepGrid)
+            if (grid is KeepGrid)
             {
-                Role bRole=b as Role;
+                Role ownRole=own as Role;
                 // A role sent to a keep grid needs a card, created at that grid's screen position.
-                bRole.CreatCard(Camera.main.WorldToScreenPoint(targetGrid.Grid.transform.position));
+                ownRole.CreatCard(Camera.main.WorldToScreenPoint(grid.Grid.transform.position));
             }
-            //3.目标格子使用角色
-            targetGrid.OnItemInit(b);
-            //4.源格子使用目标格子角色
-            srcGrid.OnItemInit(a);
+            //3.拖出格子使用本格角色
+            grid.OnItemInit(own);
+            //4.本格使用拖入的角色
+            OnItemInit(dragged);
         } else {
-            //2.目标格子角色出列
-            targetGrid.OnItemExit();
-            //3.源格子使用目标格子角色
-            srcGrid.OnItemInit(a);
+            //2.拖出格子角色出列
+            grid.OnItemExit();
+            //3.本格使用拖入的角色
+            OnItemInit(dragged);
         }
     }
 

@@ -42,14 +42,14 @@ public class CfgData<T> : ConfigCtr where T : Config, new()
         LoadCfg(xmlNodeList);
     }
 
-    protected override void LoadFunc(XmlElement xl1)
+    protected override void LoadFunc(XmlElement element)
     {
         Dictionary<string, string> row = new Dictionary<string, string>();
-        foreach (XmlAttribute attr in xl1.Attributes)
+        foreach (XmlAttribute attr in element.Attributes)
         {
             row[attr.Name] = attr.Value;
         }
-        string id = xl1.GetAttribute("Id");
+        string id = element.GetAttribute("Id");
         if (id == "") return;
         Add(id, row);
     }

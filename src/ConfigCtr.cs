@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 
 public abstract class ConfigCtr
 {
-    protected delegate void LoadDelegate(XmlElement xl1);
+    protected delegate void LoadDelegate(XmlElement element);
     protected void LoadCfg(XmlNodeList xmlNodeList)
     {
         // Every node must be an XmlElement; a comment or text node makes the cast throw.
@@ -13,5 +13,5 @@ public abstract class ConfigCtr
             LoadFunc(item);
         }
     }
-    protected abstract void LoadFunc(XmlElement xl1);
+    protected abstract void LoadFunc(XmlElement element);
 }

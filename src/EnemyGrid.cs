@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class EnemyGrid : BaseGrid
 {
-    public EnemyGrid(GridHandler g, string k) : base(g, k) {
+    public EnemyGrid(GridHandler grid, string key) : base(grid, key) {
         FixedPos = new Vector3(0,0.5f,0);
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class KeepGrid : BaseGrid
 {
-    public KeepGrid(GridHandler g, string k) : base(g, k)
+    public KeepGrid(GridHandler grid, string key) : base(grid, key)
     {
     }
 
@@ -40,26 +40,24 @@ public class KeepGrid : BaseGrid
         // nothing.
         if (grid == this) return;
 
-        BaseGrid srcGrid = this;
-        BaseGrid targetGrid = grid;
-        Role a = (Role)grid.Item;
-        object b = Item;
+        Role dragged = (Role)grid.Item;
+        object own = Item;
 
         //1.本格角色出列
-        if (b != null) srcGrid.OnItemExit();
+        if (own != null) OnItemExit();
 
         //2.拖出的角色出列，桌面角色失去模型并生成卡牌
-        targetGrid.OnItemExit();
-        if (!(targetGrid is KeepGrid))
+        grid.OnItemExit();
+        if (!(grid is KeepGrid))
         {
-            a.CreatCard(Camera.main.WorldToScreenPoint(targetGrid.Grid.transform.position));
+            dragged.CreatCard(Camera.main.WorldToScreenPoint(grid.Grid.transform.position));
         }
 
-        //3.源格子使用本格原有角色
-        if (b != null) targetGrid.OnItemInit(b);
+        //3.拖出格子使用本格原有角色
+        if (own != null) grid.OnItemInit(own);
 
         //4.本格使用拖入的角色
-        srcGrid.OnItemInit(a);
+        OnItemInit(dragged);
     }
 
     //角色出列

@@ -5,30 +5,29 @@ using UnityEngine;
 /// </summary>
 public class SellGrid : BaseGrid
 {
-    public SellGrid(GridHandler g, string k) : base(g, k) {
+    public SellGrid(GridHandler grid, string key) : base(grid, key) {
         Singleton<KS_MsgCenter>.Instance.ReceiveMessage("清空检查格子",(msg)=>
         {
-            g.GetNode(0).gameObject.SetActive(false);
+            grid.GetNode(0).gameObject.SetActive(false);
         });
     }
 
     //回收角色
     public override void OnGridEnter(BaseGrid grid) {
-        BaseGrid targetGrid = grid;
         //获取配置删除项
         Role role =(Role)grid.Item;
         grid.OnItemExit();
 
         //坐在桌子上的角色 直接生成卡片
-        if (targetGrid is KeepGrid)
+        if (grid is KeepGrid)
         {
             // Keep grid positions are passed as they are; board positions are converted to screen
             // space first.
-            role.CreatCard(targetGrid.Grid.transform.position);
+            role.CreatCard(grid.Grid.transform.position);
         }
         else
         {
-            role.CreatCard(Camera.main.WorldToScreenPoint(targetGrid.Grid.transform.position));
+            role.CreatCard(Camera.main.WorldToScreenPoint(grid.Grid.transform.position));
 
         }
 

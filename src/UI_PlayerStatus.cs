@@ -29,10 +29,10 @@ public class UI_PlayerStatus : UI_HandlerBase
                     // measured from the previous threshold.
                     lastLevelExp = BattleCenter.Instance.BattleData.ExpLevels[curLevel - 1];
                 }
-                float dusExp = curExp - lastLevelExp;
+                float gainedExp = curExp - lastLevelExp;
                 float nextNeedExp = BattleCenter.Instance.BattleData.ExpLevels[curLevel] - lastLevelExp;
                 // E.g. thresholds 2 and 6 with 4 experience gives (4-2)/(6-2) = 0.5.
-                float per = dusExp / nextNeedExp;
+                float per = gainedExp / nextNeedExp;
                 Prefab.GetNode(0).GetComponent<Slider>().value = per;
             }
             else

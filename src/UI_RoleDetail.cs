@@ -31,17 +31,17 @@ public class UI_RoleDetail : UI_HandlerBase
             UI_Center.Instance.Open("UI_RoleDetail");
         });
 
-        int ints = 0;
+        int index = 0;
         foreach (var node in Prefab.GetListGroup(0).List)
         {
             // Copies the index so each listener keeps its own value instead of the shared counter.
-            int count = ints;
+            int skillIndex = index;
             node.GetComponent<Toggle>().onValueChanged.AddListener((arg0) =>
             {
                 if (arg0)
-                    ShowSkill(count);
+                    ShowSkill(skillIndex);
             });
-            ints++;
+            index++;
         }
 
         Prefab.GetNode(8).GetComponent<Button>().onClick.AddListener(() =>
@@ -131,12 +131,12 @@ public class UI_RoleDetail : UI_HandlerBase
        
     }
 
-    private void ShowSkill(int count)
+    private void ShowSkill(int index)
     {
         // Uses the same list order as the slots built in InitRoleDetail, so a toggle index maps to
         // the same skill.
         string[] skillIds = (Role.Config.GetData("PowerSkill") + ";" + Role.Config.GetData("Skill")).Split(';');
-        Config skillConfig = GameCenter.Instance.GetConfig("skill", skillIds[count]);
+        Config skillConfig = GameCenter.Instance.GetConfig("skill", skillIds[index]);
         Prefab.GetNode(5).GetComponent<Text>().text = TextManager.GetText(skillConfig.GetData("Name"));
         Prefab.GetNode(6).GetComponent<Text>().text = TextManager.GetText(skillConfig.GetData("Desc"));
 

@@ -37,14 +37,14 @@ public class UI_Shop : UI_HandlerBase
         {
             // Copy the loop index so each listener captures its own slot number rather than the
             // final value of i.
-            int p = i;
+            int slot = i;
             UI_Prefab grid = Prefab.GetNode(i).GetComponent<UI_Prefab>();
             // The icon's world position is passed along with the slot so the buy handler knows
             // where the purchase started from.
             grid.GetNode(5).GetComponent<Button>().onClick.AddListener(()=>
             {
                 //传递当前位置，消息处理后，我们知道此时选择了的哪个槽
-                Singleton<BattleCenter>.Instance.BuyGrid(p, grid.GetNode(3).transform.position);
+                Singleton<BattleCenter>.Instance.BuyGrid(slot, grid.GetNode(3).transform.position);
             });
         }
 
@@ -90,12 +90,12 @@ public class UI_Shop : UI_HandlerBase
     }
 
     /// <summary>
-    /// Redraws one slot from the shop list; count is the slot index and must be 0 to 4.
+    /// Redraws one slot from the shop list; index is the slot index and must be 0 to 4.
     /// </summary>
-    void FreshShopGrid(int count)
+    void FreshShopGrid(int index)
     {
-        UI_Prefab grid = Prefab.GetNode(count).GetComponent<UI_Prefab>();
-        string roleId = Singleton<BattleCenter>.Instance.BattleData.Shops[count];
+        UI_Prefab grid = Prefab.GetNode(index).GetComponent<UI_Prefab>();
+        string roleId = Singleton<BattleCenter>.Instance.BattleData.Shops[index];
 
         // An empty or null slot hides its content, shows "-" and strips the detail button's
         // listeners so a stale role can't be shown.
@@ -117,7 +117,7 @@ public class UI_Shop : UI_HandlerBase
 
         // Clears the old fate labels before new ones are added, otherwise they would pile up on
         // each refresh.
-        MathG.ClearList(ShopFates[count]);
+        MathG.ClearList(ShopFates[index]);
 
         var cfg = role.Config;
         int rare = int.Parse(cfg.GetData("Rare"));
@@ -156,12 +156,12 @@ public class UI_Shop : UI_HandlerBase
             {
                 continue;
             }
-            Config ss = Singleton<GameCenter>.Instance.GetConfig("skill", fates[i]);
+            Config fateConfig = Singleton<GameCenter>.Instance.GetConfig("skill", fates[i]);
             UI_Prefab prefab = GameObject.Instantiate(ResourceManager.LoadPrefabSync("Prefab/UI/UI_FateSkillName"),
                 grid.GetNode(6)).GetComponent<UI_Prefab>();
 
-            ShopFates[count].Add(prefab.gameObject);
-            prefab.GetNode(0).GetComponent<Text>().text = TextManager.GetText(ss.GetData("Name"));
+            ShopFates[index].Add(prefab.gameObject);
+            prefab.GetNode(0).GetComponent<Text>().text = TextManager.GetText(fateConfig.GetData("Name"));
         }
     }
 }
