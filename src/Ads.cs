@@ -359,13 +359,10 @@ public class Ads
 
     private void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
-
         if (OnAdsFinished != null)
         {
             // Fires separately from the close event; subscribers tell the two apart by argType.
-            OnAdsFinished(AdsType.rewardVideo, type, amount);
+            OnAdsFinished(AdsType.rewardVideo, args.Type, args.Amount);
         }
     }
 

@@ -47,7 +47,7 @@ public class BattleGrid : BaseGrid
         // Its model is built only in the completion callback.
         if (r.Card != null)
         {
-            Pointer.Instance.ReturnGrid(this,r.Card.transform,Camera.main.WorldToScreenPoint(Grid.transform.position+new Vector3(0,0.5f,0)),InitRoleModel);
+            Pointer.Instance.ReturnGrid(this,r.Card.transform,Camera.main.WorldToScreenPoint(Grid.transform.position+FixedPos),InitRoleModel);
         }
         else
         {

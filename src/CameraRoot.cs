@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraRoot : MonoBehaviour
 {
-    void AWake()
+    void Awake()
     {
 
     }
@@ -20,7 +20,7 @@ public class CameraRoot : MonoBehaviour
 
         // A ratio below 1.5, such as 4:3 (1.33), uses the higher, farther position. A wider
         // screen, such as 16:9 (1.78), uses the closer one.
-        if ((float)ratio.width/(float)ratio.height<1.5f)
+        if ((float)ratio.width/ratio.height<1.5f)
         {
             transform.position=new Vector3(6.05f,9.81f,5.42f);
         }

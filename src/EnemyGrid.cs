@@ -14,8 +14,6 @@ public class EnemyGrid : BaseGrid
     public override void OnItemInit(object item) {
         base.OnItemInit(item);
 
-        Item = item;
-
         Role r = (Role)Item;
 
         // An existing model is reused; one is built at the square plus FixedPos only when missing.

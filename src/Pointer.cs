@@ -104,7 +104,6 @@ public class Pointer : MonoBehaviour
         {
             // Assumes every collider on TriggerLayerMask carries a GridHandler; handler is not
             // null-checked here.
-            var pos = hit.point;
             var handler = hit.collider.GetComponent<GridHandler>();
             Grid = handler.Grid;
             StartCoroutine(DragCheck());

@@ -26,8 +26,7 @@ public class UI_KeepGrids : UI_HandlerBase
       
         for (int i = 0; i < keepGoList.Count; i++)
         {
-            var center = BattleCenter.Instance;
-            center.GridCenter.KeepGrids.Add(new KeepGrid(keepGoList[i].GetComponent<GridHandler>(), i.ToString()));
+            BattleCenter.Instance.GridCenter.KeepGrids.Add(new KeepGrid(keepGoList[i].GetComponent<GridHandler>(), i.ToString()));
             IconGridHandler gridHandler = keepGoList[i].GetComponent<IconGridHandler>();
             // A drag begun on a bench card goes straight to Pointer.StartDrag, skipping the
             // movement and hold check used for board presses.

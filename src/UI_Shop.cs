@@ -52,8 +52,7 @@ public class UI_Shop : UI_HandlerBase
         Singleton<KS_MsgCenter>.Instance.ReceiveMessage("刷新商店栏位", (msg) =>
         {
             // The message carries the slot index as a boxed int in its first element.
-            int no = (int)msg[0];
-            FreshShopGrid(no);
+            FreshShopGrid((int)msg[0]);
         });
         
         Prefab.GetNode(5).GetComponent<Button>().onClick.AddListener(()=>
