@@ -101,16 +101,16 @@ namespace Beacon.Logic
 
         public void ReadConfig(string str, Func<string[], bool> func)
         {
-            List<string[]> tmp = this.Readfile(str);
-            if (tmp == null)
+            List<string[]> rows = this.Readfile(str);
+            if (rows == null)
             {
                 // A missing or empty table is skipped without reaching func.
                 return;
             }
 
-            for (int i = 0; i < tmp.Count; i++)
+            for (int i = 0; i < rows.Count; i++)
             {
-                string[] line = tmp[i];
+                string[] line = rows[i];
                 // Only rows with exactly two fields reach func; the empty final row is skipped.
                 if (line.Length == 2)
                 {
